@@ -62,7 +62,8 @@ class Program
     }
 
     static string JsonString(string s) =>
-        "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+        "\"" + System.Text.RegularExpressions.Regex.Replace(s.Replace("\\", "\\\\").Replace("\"", "\\\""),
+            "[\\x00-\\x1f]", m => $"\\u{(int)m.Value[0]:X4}") + "\"";
 }
 
 record DeviceInfo(string Name, string Address, int Rssi);
